@@ -19,7 +19,7 @@ namespace TeltaNix.UI
 		public float loadingDuration = 3f;
 		public float fadingDuration = 2f;
 
-		Camera loadingScreenCamera;
+		UnityEngine.Camera loadingScreenCamera;
 		CanvasGroup canvasGroup;
 
 		bool startLoading;
@@ -32,7 +32,7 @@ namespace TeltaNix.UI
 		{
 			base.Awake();
 
-			loadingScreenCamera = GetComponentInChildren<Camera>();
+			loadingScreenCamera = GetComponentInChildren<UnityEngine.Camera>();
 			canvasGroup = GetComponentInChildren<CanvasGroup>();
 
 			DontDestroyOnLoad(gameObject);
