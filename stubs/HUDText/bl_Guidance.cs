@@ -1,0 +1,5 @@
+// Stand-in for the HUD text kit's direction a floating text moves in.
+public enum bl_Guidance
+{
+    Up
+}
