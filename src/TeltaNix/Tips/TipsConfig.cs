@@ -1,0 +1,12 @@
+namespace TeltaNix.Tips
+{
+    /// <summary>
+    /// What the tips dialog shows.
+    /// </summary>
+    public class TipsConfig
+    {
+        public string tips;
+        public string confirm;
+        public bool showCancelButton;
+    }
+}
