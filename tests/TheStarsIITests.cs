@@ -65,7 +65,9 @@ namespace TeltaNix.Tests
             Assert.InRange(GameUIController.instance.gameScore, 88, 112);
             Assert.Contains("HUD: COMBOx2", Pass(-17));
             Assert.Contains("HUD: GOOD!", Pass(35));
+            float score = GameUIController.instance.gameScore;
             Assert.DoesNotContain("HUD", Pass(90));
+            Assert.Equal(score, GameUIController.instance.gameScore);
         }
     
         [Fact]
