@@ -64,14 +64,13 @@ namespace UnityEngine
     {
         /// <summary>Seconds of one cycle, read through main.duration.</summary>
         public float duration = 1f;
-        public bool isPlaying;
         bool emitting = true;
         float rate = 10f;
 
         public MainModule main => new MainModule { system = this };
         public EmissionModule emission => new EmissionModule { system = this };
 
-        public void Play() { isPlaying = true; }
+        public void Play() { }
         public void Emit(int count) { }
 
         public struct MainModule

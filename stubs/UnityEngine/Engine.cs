@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float Step = 0.02f;
+        internal const float Step = 0.02f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
@@ -23,7 +23,7 @@ namespace UnityEngine
         static int cloning;
         static float fixedTime;
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         internal static int activeScene { get; private set; }
 
         /// <summary>Registers the code that builds the scene of a build index.</summary>

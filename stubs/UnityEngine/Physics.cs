@@ -76,7 +76,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
     }
 
@@ -189,7 +188,7 @@ namespace UnityEngine
                 float t = c is SphereCollider s ? HitSphere(ray, s) : c is BoxCollider b ? HitBox(ray, b) : -1f;
                 if (t < 0 || t > best) continue;
                 best = t;
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = c };
+                hitInfo = new RaycastHit { point = ray.origin + ray.direction * t, collider = c };
             }
             return hitInfo.collider != null;
         }
