@@ -70,12 +70,12 @@ namespace UnityEngine
             while (fixedTime >= Step - 1e-5f)
             {
                 fixedTime -= Step;
-                foreach (var b in Running()) Send(b, "FixedUpdate");
+                foreach (var b in Active().Where(b => b.started)) Send(b, "FixedUpdate");
                 Physics.Simulate(Step);
             }
             Time.deltaTime = delta;
             RunStarts();
-            foreach (var b in Running()) Send(b, "Update");
+            foreach (var b in Active().Where(b => b.started)) Send(b, "Update");
             inCoroutines = true;
             foreach (var c in coroutines.ToArray())
                 if (c.readyFrame <= frameCount && c.readyTime <= Time.time) Resume(c);
@@ -99,24 +99,22 @@ namespace UnityEngine
             for (int i = 0, n = (int)Math.Round(seconds / Step); i < n; i++) Frame();
         }
 
-        static IEnumerable<Behaviour> Running()
+        /// <summary>The behaviours that are on, of active live objects; lazily, so one destroyed or turned off on the way is skipped.</summary>
+        static IEnumerable<Behaviour> Active()
         {
             foreach (var go in objects.ToArray())
-                if (go.live && !go.dying && go.activeInHierarchy)
+                if (go.live && go.activeInHierarchy)
                     foreach (var c in go.components.ToArray())
-                        if (c is Behaviour b && b.on && b.started && !b.dying && !go.dying) yield return b;
+                        if (c is Behaviour b && b.on && !b.dying && !go.dying) yield return b;
         }
 
         static void RunStarts()
         {
-            foreach (var go in objects.ToArray())
-                if (go.live && !go.dying && go.activeInHierarchy)
-                    foreach (var c in go.components.ToArray())
-                        if (c is Behaviour b && b.on && !b.started && !b.dying)
-                        {
-                            b.started = true;
-                            if (Send(b, "Start") is IEnumerator routine) StartCoroutine((MonoBehaviour)b, routine);
-                        }
+            foreach (var b in Active().Where(b => !b.started))
+            {
+                b.started = true;
+                if (Send(b, "Start") is IEnumerator routine) StartCoroutine((MonoBehaviour)b, routine);
+            }
         }
 
         /// <summary>Brings the scripts of an object and its children in line with its state: Awake once active, OnEnable and OnDisable as they turn on and off.</summary>
@@ -132,7 +130,7 @@ namespace UnityEngine
                     b.awoken = true;
                     Send(b, "Awake");
                 }
-                bool on = active && b.enabled && !b.dying && !go.dying && !go.destroyed;
+                bool on = active && b.enabled && !b.dying;
                 if (on == b.on) continue;
                 b.on = on;
                 Send(b, on ? "OnEnable" : "OnDisable");
@@ -154,7 +152,7 @@ namespace UnityEngine
         static void DestroyNow(GameObject go)
         {
             if (go.destroyed) return;
-            var all = go.GetComponentsInChildrenAll();
+            var all = go.Tree();
             foreach (var o in all) o.dying = true;
             foreach (var o in all)
                 foreach (var b in o.components.OfType<Behaviour>().Where(b => b.on).ToArray())
@@ -173,10 +171,10 @@ namespace UnityEngine
             go.transform.parent?.children.Remove(go.transform);
         }
 
-        static List<GameObject> GetComponentsInChildrenAll(this GameObject go)
+        static List<GameObject> Tree(this GameObject go)
         {
             var all = new List<GameObject> { go };
-            foreach (var child in go.transform.children) all.AddRange(child.gameObject.GetComponentsInChildrenAll());
+            foreach (var child in go.transform.children) all.AddRange(child.gameObject.Tree());
             return all;
         }
 
