@@ -126,11 +126,13 @@ namespace TeltaNix.Host
 
         static void Print()
         {
-            foreach (var text in shown.Keys.Where(t => t == null).ToArray())
+            // A Text destroyed or turned off is not shown: forgotten, it prints again when it comes back.
+            var texts = Object.FindObjectsOfType<Text>();
+            foreach (var text in shown.Keys.Except(texts).ToArray())
             {
                 shown.Remove(text);
             }
-            foreach (var text in Object.FindObjectsOfType<Text>())
+            foreach (var text in texts)
             {
                 string now = Visible(text) ? text.text : null;
                 shown.TryGetValue(text, out string before);

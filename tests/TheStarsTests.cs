@@ -58,10 +58,11 @@ namespace TeltaNix.Tests
             Assert.True(menu.menuPanel.activeSelf);
             Run("click MainUIController.MaskButtonClicked");
             Assert.False(menu.menuPanel.activeSelf);
+            Assert.Contains("SettingsTitle: SETTINGS", Run("click MainUIController.OpenSetting", "click MainUIController.MaskButtonClicked"));
             Run("click MainUIController.OpenShop", "wait 1");
             Assert.True(menu.shipPanel.gameObject.activeSelf);
             Assert.False(menu.mainPanel.gameObject.activeSelf);
-            Run("click MainUIController.CloseShop", "wait 1");
+            Assert.Contains("MenuTitle: THE STARS", Run("click MainUIController.CloseShop", "wait 1"));
             Assert.False(menu.shipPanel.gameObject.activeSelf);
             Assert.True(menu.mainPanel.gameObject.activeSelf);
         }
@@ -102,6 +103,7 @@ namespace TeltaNix.Tests
             Run("click GameUIController.ResumeGame", "wait 1");
             Assert.True(ui.timeElapsed > time + 0.9f);
             Assert.True(Ship.position.z > position.z + 4);
+            Assert.Contains("PausedText: PAUSED", Run("click GameUIController.PauseGame", "click GameUIController.ResumeGame", "wait 1"));
 
             ui.Score(20);
             ui.Score(15);
