@@ -173,6 +173,10 @@ namespace TeltaNix.Host
             ui.losingScoreText = Label("LosingScoreText", ui.losingCanvas.transform);
             ui.losingBestScoreText = Label("LosingBestScoreText", ui.losingCanvas.transform);
             ui.losingClip = Clip("Lose");
+            // Hidden until a pause or the game's end, as GameUIController keeps them from its Start on.
+            ui.pauseCanvas.gameObject.SetActive(false);
+            ui.winningCanvas.SetActive(false);
+            ui.losingCanvas.SetActive(false);
             return ui;
         }
     }

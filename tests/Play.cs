@@ -67,7 +67,9 @@ namespace TeltaNix.Tests
         /// </summary>
         protected void ToGame(string startGame = "MainUIController.StartGame", float animation = 0)
         {
-            Run("click " + startGame, "wait " + (5.6f + animation));
+            // The game scene's pause, winning and losing canvases stay unseen while it loads.
+            Assert.DoesNotContain("PAUSED", Run("click " + startGame, "wait " + animation));
+            Run("wait 5.6");
             if (!GameUIController.instance.isGameStart)
             {
                 Run("wait 2.3", "click TipsManager.Confirm", "click GameUIController.SkipIntro", "wait 0.6");
