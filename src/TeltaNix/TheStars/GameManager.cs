@@ -191,6 +191,8 @@ namespace TeltaNix.TheStars
             Player playerCharacter = PlayerLibrary.instance.currentActive;
             player = Object.Instantiate(playerCharacter.playerPrefab, Vector3.zero, Quaternion.identity);
 
+            gemCount = 0;
+            coreCount = 0;
             gemText.text = "0";
             coreText.text = "0";
             gameLevel = 1;
