@@ -136,9 +136,13 @@ namespace TeltaNix.Tests
         public void CrashingIntoAnAsteroidLosesAndKeepsTheLevelAndTheBetterBestScore()
         {
             Start("stars", 1, SkipIntro, ("THE_STAR_SCORE", 50));
-            foreach (var (score, best) in new[] { (30, "50"), (80, "80") })
+            foreach (var (score, best, explosion) in new[] { (30, "50", true), (80, "80", false) })
             {
                 ToGame();
+                if (!explosion)
+                {
+                    Ship.GetComponent<PlayerController>().explosionParticle = null;
+                }
                 GameUIController.instance.Score(score);
                 Ahead(GameManager.instance.asteroidPrefab, 3);
                 Run("wait 2");

@@ -110,7 +110,7 @@ namespace TeltaNix.TheStars
                     explosionParticle.Play();
                 }
 
-                Invoke("GameOver", explosionParticle.main.duration);
+                Invoke("GameOver", explosionParticle != null ? explosionParticle.main.duration : 0f);
             }
             else if (collision.gameObject.CompareTag("Portal"))
             {
