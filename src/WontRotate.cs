@@ -6,7 +6,7 @@ public class WontRotate : MonoBehaviour
 
     void Start()
     {
-        initRotation = transform.localRotation;
+        initRotation = transform.rotation;
     }
 
     void FixedUpdate()

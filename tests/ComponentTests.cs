@@ -55,6 +55,7 @@ namespace TeltaNix.Tests
             var portal = new GameObject("Portal").AddComponent<ETFXRotation>();
             portal.rotateVector = new Vector3(0, 90, 0);
             var ship = new GameObject("Ship");
+            ship.transform.Rotate(new Vector3(0, 30, 0));
             var part = new GameObject("Part");
             part.transform.parent = ship.transform;
             part.AddComponent<WontRotate>();
