@@ -17,8 +17,8 @@ namespace TeltaNix.Tests
             bank.Earn(50, 0);
             Assert.Equal("50", Shown("GemBalanceText"));
             Assert.False(bank.Consume(60, 0));
-            Assert.True(bank.Consume(20, 0));
             bank.Earn(5, 1);
+            Assert.True(bank.Consume(20, 0));
             Assert.Equal("30", Shown("GemBalanceText"));
             Assert.Equal("5", Shown("CoreBalanceText"));
 

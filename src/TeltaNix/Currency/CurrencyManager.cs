@@ -44,6 +44,7 @@ namespace TeltaNix.Currency
             {
                 UserPref pref = PlayerDataManager.instance.GetUserPref(CURRENCY_PREFIX + i, 0f);
                 currencies.Add(pref);
+                if (CurrencyUpdated != null) { CurrencyUpdated(pref.value, i); }
             }
             isReady = true;
         }
@@ -78,6 +79,7 @@ namespace TeltaNix.Currency
             if (currencies != null && index >= 0 && index < currencies.Count && currencies[index].value >= count)
             {
                 currencies[index].value -= count;
+                PlayerDataManager.instance.SaveData();
                 if (CurrencyUpdated != null) { CurrencyUpdated(currencies[index].value, index); }
                 return true;
             }
