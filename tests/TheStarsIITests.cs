@@ -68,6 +68,23 @@ namespace TeltaNix.Tests
             float score = GameUIController.instance.gameScore;
             Assert.DoesNotContain("HUD", Pass(90));
             Assert.Equal(score, GameUIController.instance.gameScore);
+
+            // A waypoint whose ray meets no plane still counts the pass, as a miss.
+            var blind = Next;
+            blind.layerMask = 0;
+            Pass(17);
+            Assert.False(blind.GetComponent<Collider>().enabled);
+            Assert.Equal(score, GameUIController.instance.gameScore);
+
+            // Frames shorter than the fixed step: a new press, whatever frame it comes in, starts from the roll the ship has.
+            Time.timeScale = 0.5f;
+            Run("release", "drag 120 0", "wait 0.12", "release");
+            float roll = Ship.eulerAngles.z;
+            for (int i = 0; i < 2; i++)
+            {
+                Run("drag 0 0", "wait 0.12", "release");
+                Assert.InRange(Wrap(Ship.eulerAngles.z - roll), -0.1f, 0.1f);
+            }
         }
     
         [Fact]

@@ -42,6 +42,16 @@ namespace TeltaNix.TheStarsII
             targetAlpha = trailAlpha.x;
         }
 
+        void Update()
+        {
+            // A press can come in a frame that runs no fixed step.
+            if (Input.GetMouseButtonDown(0))
+            {
+                initRotation = transform.rotation.eulerAngles.z;
+                initMousePosition = Input.mousePosition;
+            }
+        }
+
         void FixedUpdate()
         {
             if(!GameUIController.IsInstanceExists || GameUIController.instance.paused)

@@ -64,7 +64,7 @@ namespace TeltaNix.TheStarsII
                     }
                 }
 
-                if(Physics.Raycast(new Ray(hit.point + Vector3.forward * zOffset, targetPoint.position - hit.point - Vector3.forward * zOffset), out var asteroidHit, 199f, layerMaskAsteroid))
+                if(targetPoint != null && Physics.Raycast(new Ray(hit.point + Vector3.forward * zOffset, targetPoint.position - hit.point - Vector3.forward * zOffset), out var asteroidHit, 199f, layerMaskAsteroid))
                 {
                     distance = (asteroidHit.point - hit.point - Vector3.forward * zOffset).magnitude;
                 }
