@@ -64,7 +64,7 @@ namespace TeltaNix.Host
             audio.musicSource = Obj("Music", audio).Add<AudioSource>(s => s.clip = Clip("Music"));
             audio.sfxSource = Obj("SFX", audio).Add<AudioSource>();
             audio.clickClip = Clip("Click");
-            Obj("ROFLManager").Add<ROFLManager>();
+            Obj("SceneLoadManager").Add<SceneLoadManager>();
             LoadingScreen();
             Obj("LocalizationManager").Add<LocalizationManager>();
             var tips = Obj("TipsManager").Add<TipsManager>();

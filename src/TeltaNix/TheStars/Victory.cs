@@ -21,8 +21,8 @@ namespace TeltaNix.TheStars
             if (AdsManager.IsInstanceExists)
                 AdsManager.instance.HideNativeAd();
 
-            if (ROFLManager.IsInstanceExists)
-                ROFLManager.instance.LoadSceneById(0, false, (Random.Range(0, 2) == 0));
+            if (SceneLoadManager.IsInstanceExists)
+                SceneLoadManager.instance.LoadSceneById(0, false, (Random.Range(0, 2) == 0));
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace TeltaNix.TheStars
             if (AdsManager.IsInstanceExists)
                 AdsManager.instance.HideNativeAd();
 
-            if (ROFLManager.IsInstanceExists)
-                ROFLManager.instance.LoadSceneById(SceneManager.GetActiveScene().buildIndex, true, (Random.Range(0, 2) == 0));
+            if (SceneLoadManager.IsInstanceExists)
+                SceneLoadManager.instance.LoadSceneById(SceneManager.GetActiveScene().buildIndex, true, (Random.Range(0, 2) == 0));
         }
     }
 }

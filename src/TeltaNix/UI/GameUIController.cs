@@ -150,12 +150,12 @@ namespace TeltaNix.UI
 
 		void OnEnable()
 		{
-			ROFLManager.SceneLoaded += OnSceneLoaded;
+			SceneLoadManager.SceneLoaded += OnSceneLoaded;
 		}
 
 		void OnDisable()
 		{
-			ROFLManager.SceneLoaded -= OnSceneLoaded;
+			SceneLoadManager.SceneLoaded -= OnSceneLoaded;
 		}
 
 		// Update is called once per frame
@@ -413,9 +413,9 @@ namespace TeltaNix.UI
 			{
 				AudioPlayer.instance.PlaySFX(0.7f);
 			}
-			if (ROFLManager.IsInstanceExists)
+			if (SceneLoadManager.IsInstanceExists)
 			{
-				ROFLManager.instance.LoadSceneById(0, false, UnityEngine.Random.Range(0, 2) == 0);
+				SceneLoadManager.instance.LoadSceneById(0, false, UnityEngine.Random.Range(0, 2) == 0);
 			}
 		}
 
@@ -437,9 +437,9 @@ namespace TeltaNix.UI
 			{
 				AudioPlayer.instance.PlaySFX(1f);
 			}
-			if (ROFLManager.IsInstanceExists)
+			if (SceneLoadManager.IsInstanceExists)
 			{
-				ROFLManager.instance.LoadSceneById(SceneManager.GetActiveScene().buildIndex, false, UnityEngine.Random.Range(0, 2) == 0);
+				SceneLoadManager.instance.LoadSceneById(SceneManager.GetActiveScene().buildIndex, false, UnityEngine.Random.Range(0, 2) == 0);
 			}
 		}
 

@@ -135,9 +135,9 @@ namespace TeltaNix.UI
 		{
 			canvasGroup.alpha = 0;
 
-			if (ROFLManager.IsInstanceExists)
+			if (SceneLoadManager.IsInstanceExists)
 			{
-				ROFLManager.instance.OnLoadingScreenClosed();
+				SceneLoadManager.instance.OnLoadingScreenClosed();
 			}
 
 			if (loadingScreenCamera != null)

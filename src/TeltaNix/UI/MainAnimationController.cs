@@ -31,9 +31,9 @@ namespace TeltaNix.UI
 
 		public void StartAnimationEnded()
 		{
-			if (ROFLManager.IsInstanceExists)
+			if (SceneLoadManager.IsInstanceExists)
 			{
-				ROFLManager.instance.LoadSceneById(1, false, false);
+				SceneLoadManager.instance.LoadSceneById(1, false, false);
 			}
 		}
 	}

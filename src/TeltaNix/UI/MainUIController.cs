@@ -80,9 +80,9 @@ namespace TeltaNix.UI
 
 			mainPanel.FadeOut(0.2f, null, true);
 
-			if (ROFLManager.IsInstanceExists)
+			if (SceneLoadManager.IsInstanceExists)
 			{
-				ROFLManager.instance.LoadSceneById(1, false, false);
+				SceneLoadManager.instance.LoadSceneById(1, false, false);
 			}
 		}
 

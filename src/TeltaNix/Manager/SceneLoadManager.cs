@@ -12,7 +12,7 @@ namespace TeltaNix.Manager
     /// <summary>
     /// Loads the scenes behind the loading screen and tells when the new one is ready.
     /// </summary>
-    public class ROFLManager : Singleton<ROFLManager>
+    public class SceneLoadManager : Singleton<SceneLoadManager>
     {
         public static event Action SceneLoaded;
 
