@@ -40,8 +40,3 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IDragHandler { void OnDrag(PointerEventData eventData); }
 }
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-}

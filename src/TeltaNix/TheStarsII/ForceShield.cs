@@ -4,9 +4,6 @@
  * renderer. Start must run before ShieldHit, which needs the material.
  */
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
-using TeltaNix.TheStarsII;
 
 namespace TeltaNix.TheStarsII {
     [RequireComponent (typeof (MeshRenderer))]

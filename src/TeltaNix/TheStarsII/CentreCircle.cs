@@ -3,7 +3,6 @@
  * lazily and skipping frames while none exists.
  */
 using UnityEngine;
-using TeltaNix.TheStarsII;
 
 namespace TeltaNix.TheStarsII {
     public class CentreCircle : MonoBehaviour {
