@@ -6,7 +6,6 @@
 using UnityEngine;
 using System.Collections;
 using TeltaNix.UI;
-using TeltaNix.Utils;
 
 namespace TeltaNix.CrossPlatformInput
 {
@@ -16,7 +15,7 @@ namespace TeltaNix.CrossPlatformInput
         
         IEnumerator Start()
         {
-            while (!Singleton<GameUIController>.IsInstanceExists)
+            while (!GameUIController.IsInstanceExists)
             {
                 yield return new WaitForEndOfFrame();
             }

@@ -95,7 +95,7 @@ namespace TeltaNix.TheStars
                     AudioPlayer.instance.PlaySFX(explosionClip);
                 }
 
-                mainMesh.gameObject.SetActive(false);
+                mainMesh.SetActive(false);
 
                 // Stop the trail
                 if (trailParticle != null)
@@ -161,7 +161,7 @@ namespace TeltaNix.TheStars
         /// <param name="v">The y coordinate.</param>
         private void Turn(float h, float v)
         {
-            float targetAngle = 90 - Mathf.Atan2(v, h) * 57.29578f; //180 / PI = 57.29578
+            float targetAngle = 90 - Mathf.Atan2(v, h) * Mathf.Rad2Deg;
             Quaternion ySpaceRotate = Quaternion.Euler(0, targetAngle, 0);
             float turnSpeedLimited = turnSpeed * Time.fixedDeltaTime;
 

@@ -72,7 +72,7 @@ namespace TeltaNix.TheStars
         /// <param name="moveTime">Move time.</param>
         /// <param name="speed">Speed.</param>
         public void SetupUFO(float hitPoint, float stayTime, float moveTime, float speed)
-{
+        {
             if (mainMesh != null)
                 mainMesh.SetActive(true);
 
@@ -153,7 +153,7 @@ namespace TeltaNix.TheStars
         private void Stay()
         {
             // Stop UFO
-            GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+            GetComponent<Rigidbody>().velocity = Vector3.zero;
 
             // Enable shield
             UpdateShield(true);

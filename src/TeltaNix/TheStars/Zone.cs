@@ -88,13 +88,13 @@ namespace TeltaNix.TheStars
             if (manager == null)
                 return;
 
-            Health prefab = Instantiate(manager.asteriods[Random.Range(0, manager.asteriods.Length)], gameObject.transform);
-            if (prefab != null)
+            Health asteroid = Instantiate(manager.asteriods[Random.Range(0, manager.asteriods.Length)], transform);
+            if (asteroid != null)
             {
-                prefab.SetHealth(GameManager.instance.gameLevel / 4);
+                asteroid.SetHealth(GameManager.instance.gameLevel / 4);
 
                 Vector2 offset = Random.insideUnitCircle * manager.zoneSize / 2;
-                prefab.transform.localPosition = new Vector3(offset.x, 0, offset.y);
+                asteroid.transform.localPosition = new Vector3(offset.x, 0, offset.y);
                 asteriodCount++;
             }
         }

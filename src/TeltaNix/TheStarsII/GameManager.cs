@@ -64,8 +64,8 @@ namespace TeltaNix.TheStarsII
                 routeSlider.value = (float)route.currentIndex / route.count;
             }
 
-            var main = turboSpeed.emission;
-            main.rateOverTime = Mathf.Clamp((int)(GameUIController.instance.timeElapsed * 2f), 0, 100);
+            var emission = turboSpeed.emission;
+            emission.rateOverTime = Mathf.Clamp((int)(GameUIController.instance.timeElapsed * 2f), 0, 100);
 
             if (shieldActivated)
             {

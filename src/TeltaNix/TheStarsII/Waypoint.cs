@@ -55,7 +55,7 @@ namespace TeltaNix.TheStarsII
                     var points = GetComponentsInChildren<Point>();
                     foreach(var point in points)
                     {
-                        float temp = (hit.point + Vector3.forward * zOffset - point.gameObject.transform.position).magnitude;
+                        float temp = (hit.point + Vector3.forward * zOffset - point.transform.position).magnitude;
                         if(temp < distance)
                         {
                             distance = temp;
